@@ -26,14 +26,16 @@ public static class Arena {
 		for (int i = 0; i < 3; i++) {
 			var obstacle = new GameObject ("Obstacle" + (i + 1), typeof (BoxCollider), typeof (Renderer), typeof (Obstacle)) { tag = "Obstacle" };
 			obstacle.transform.localScale = sizes[i];
+			if (i == 0) {
+				// The gravity zone: a trigger above Obstacle1.
+				var zone = new GameObject ("Gravity zone", typeof (BoxCollider)) { tag = "BoxGravity" };
+				zone.GetComponent<BoxCollider> ().isTrigger = true;
+				zone.transform.parent = obstacle.transform;
+				zone.transform.localPosition = new Vector3 (0, 8, 0);
+				zone.transform.localScale = new Vector3 (12, 12, 12);
+			}
 			Resources.Register (obstacle.name, obstacle);
 		}
-		// The gravity zone: a trigger above Obstacle1.
-		var zone = new GameObject ("Gravity zone", typeof (BoxCollider)) { tag = "BoxGravity" };
-		zone.GetComponent<BoxCollider> ().isTrigger = true;
-		zone.transform.parent = ((GameObject)Resources.Load ("Obstacle1")).transform;
-		zone.transform.localPosition = new Vector3 (0, 8, 0);
-		zone.transform.localScale = new Vector3 (12, 12, 12);
 
 		var hit = new GameObject ("Laser hit", typeof (ParticleSystem), typeof (ParticleGravity), typeof (KillSelf));
 		hit.GetComponent<KillSelf> ().delay = 1;

@@ -17,7 +17,7 @@ public class BoxGravity : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Leaving the zone ends its pull.
+	/// Leaving any trigger clears gravity, as it does for Laser.
 	/// </summary>
 	void OnTriggerExit () {
 		gravity = null;

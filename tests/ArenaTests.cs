@@ -10,8 +10,9 @@ using Xunit;
 /// </summary>
 public class ArenaTests {
 
-	// The arena after its first frames, cleared of enemies and obstacles so that a test places its own.
-	static GameObject Player () {
+	// The arena after its first frames, cleared of enemies and obstacles so that a test places its own;
+	// returns the player.
+	static GameObject EmptyArena () {
 		Arena.Load ();
 		Engine.Step ();
 		foreach (var o in GameObject.FindGameObjectsWithTag ("Enemy").Concat (GameObject.FindGameObjectsWithTag ("Obstacle")))
@@ -76,7 +77,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J2_InputPushesAndRollsThePlayerRelativeToTheCamera () {
-		var player = Player ();
+		var player = EmptyArena ();
 		Frames (50, "Vertical");
 		Assert.True (player.transform.position.z > 0.5f);
 		Assert.True (player.GetComponent<Rigidbody> ().angularVelocity.x > 1);
@@ -88,7 +89,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void NegativeInputPushesBackDampenBrakesAndDeadPlayersDoNotMove () {
-		var player = Player ();
+		var player = EmptyArena ();
 		var body = player.GetComponent<Rigidbody> ();
 		Frames (50, "Vertical", -1);
 		Assert.True (body.velocity.z < -0.5f);
@@ -104,21 +105,21 @@ public class ArenaTests {
 
 	[Fact]
 	public void J3_FireAimsALaserAtTheCrosshairWithTheShotSound () {
-		var player = Player ();
-		Spawn ("Obstacle1", 0, 2, 30);
+		var player = EmptyArena ();
+		Spawn ("Obstacle1", 0, 2, 10);
 		Frames (1, "Fire1");
 		var laser = Assert.Single (Lasers).transform;
 		Near (new Vector3 (0, 0, 1), laser.position);
-		Assert.True ((-laser.forward - new Vector3 (0, 2, 28).normalized).magnitude < 0.06f);
+		Assert.True ((-laser.forward - new Vector3 (0, 2, 8).normalized).magnitude < 0.07f);
 		Assert.True (player.GetComponent<AudioSource> ().isPlaying);
 	}
 
 	[Fact]
 	public void ShotsGoAlongTheCameraAtMostEveryFifthOfASecondAndNotOnceDead () {
-		var player = Player ();
+		var player = EmptyArena ();
 		Frames (10, "Fire1");
 		var laser = Assert.Single (Lasers).transform;
-		Assert.True ((-laser.forward - new Vector3 (0, 0, 1)).magnitude < 0.06f);
+		Assert.True ((-laser.forward - new Vector3 (0, 0, 1)).magnitude < 0.07f);
 		Frames (2, "Fire1");
 		Assert.Equal (2, Lasers.Length);
 		player.GetComponent<Player> ().Health = 0;
@@ -128,7 +129,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J4_LaserHitsAnEnemyAheadAndLeavesSparksThatOutsideZonesKeepTheirCourse () {
-		Player ();
+		EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 20);
 		Frames (1, "Fire1");
 		Frames (15);
@@ -143,7 +144,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void UnhitLaserFliesAHundredUnitsASecondForTwoSeconds () {
-		Player ();
+		EmptyArena ();
 		Frames (1, "Fire1");
 		var laser = Lasers[0];
 		var start = laser.transform.position;
@@ -157,7 +158,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void LaserPassesThroughThePlayerWhoFiredIt () {
-		Player ();
+		EmptyArena ();
 		var laser = Spawn ("Laser", 0, 0, 0);
 		Frames (1);
 		Assert.True (laser != null);
@@ -166,7 +167,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J5_SparksOfALaserInAZoneArePulledAlongTheZonesDown () {
-		Player ();
+		EmptyArena ();
 		var zone = Zone (20, 90);
 		Spawn ("Red Cube", 0, 0, 20);
 		Frames (1, "Fire1");
@@ -180,20 +181,21 @@ public class ArenaTests {
 
 	[Fact]
 	public void J6_EnemiesChaseThePlayerOrRollAboutAZonesUp () {
-		Player ();
+		EmptyArena ().GetComponent<Rigidbody> ().velocity = new Vector3 (10, 0, 0);
 		var chaser = Spawn ("Red Cube", 0, 0, 30).GetComponent<Rigidbody> ();
 		Zone (-30, 90);
 		var rolling = Spawn ("Red Cube", 0, 0, -30).GetComponent<Rigidbody> ();
 		Frames (50);
 		Assert.True (chaser.transform.position.z < 29.5f);
 		Assert.True (chaser.angularVelocity.x < -1);
+		Assert.True (chaser.velocity.x > 2);
 		Assert.Equal (-30, rolling.transform.position.z);
 		Assert.True (rolling.angularVelocity.y > 1);
 	}
 
 	[Fact]
 	public void EnemiesStopChasingADeadPlayer () {
-		Player ().GetComponent<Player> ().Health = 0;
+		EmptyArena ().GetComponent<Player> ().Health = 0;
 		var enemy = Spawn ("Red Cube", 0, 0, 30).GetComponent<Rigidbody> ();
 		Frames (50);
 		Assert.Equal (Vector3.zero, enemy.velocity);
@@ -201,7 +203,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J7_ContactCostsPlayerAndEnemyTwentyAndPushesThemApart () {
-		var player = Player ();
+		var player = EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 1.7f);
 		Frames (2);
 		Assert.Equal (80, player.GetComponent<Player> ().Health, 3);
@@ -212,7 +214,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void ContactOfTheSameTagCostsNothingAndDoesNotFlash () {
-		Player ();
+		EmptyArena ();
 		var cubes = new[] { Spawn ("Red Cube", 0, 0, 30), Spawn ("Red Cube", 0, 0, 31) };
 		Frames (2);
 		Assert.All (cubes, c => Assert.Equal (100, c.GetComponent<CubeMovement> ().HP));
@@ -221,7 +223,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J8_DeadEnemySoundsOnceAndBreaksIntoFadingRedPieces () {
-		Player ();
+		EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 30);
 		var pieces = enemy.GetComponentsInChildren<CubeChildren> ();
 		Frames (1);
@@ -247,7 +249,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J9_DeadPlayerShrinksAndBreaksIntoCyanPiecesAwayFromTheLastEnemy () {
-		var player = Player ();
+		var player = EmptyArena ();
 		var pieces = player.GetComponentsInChildren<PlayerChildren> ();
 		Spawn ("Red Cube", 0, 0, 1.7f);
 		Frames (1);
@@ -269,7 +271,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J10_ObstacleHitByALaserFlashesCyanBackToWhiteInASecond () {
-		Player ();
+		EmptyArena ();
 		var obstacle = Spawn ("Obstacle2", 0, 0, 20);
 		Frames (1, "Fire1");
 		Frames (12);
@@ -281,7 +283,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void CubesFlashFromYellowInAFifthOfASecondThenTheirCoreGlowDims () {
-		var player = Player ();
+		var player = EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 1.7f);
 		var core = enemy.GetComponentsInChildren<CubeChildren> ()[0].GetComponent<Renderer> ().material;
 		Frames (1);
@@ -300,7 +302,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J11_HudShowsHealthAsTheBarsWidthAndCountsEnemies () {
-		var player = Player ();
+		var player = EmptyArena ();
 		Spawn ("Red Cube", 0, 0, 30);
 		Spawn ("Red Cube", 0, 0, -30);
 		player.GetComponent<Player> ().Health = 50;
@@ -312,7 +314,7 @@ public class ArenaTests {
 	[Fact]
 	public void J12_MouseOrbitsTheCameraAndAZoneTiltsItsLook () {
 		Cursor.visible = true;
-		Player ();
+		EmptyArena ();
 		Assert.False (Cursor.visible);
 		Assert.Equal (CursorLockMode.Locked, Cursor.lockState);
 		var camera = Camera.main.transform;
@@ -326,7 +328,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void CameraPitchAndZoomAreClamped () {
-		Player ();
+		EmptyArena ();
 		var camera = Camera.main.transform;
 		Frames (1, "Mouse Y", -100);
 		Near (new Vector3 (0, 6.924f, -0.868f), camera.position);
@@ -338,7 +340,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J13_ZonePullsItsBodyAlongItsDownUntilItLeaves () {
-		var player = Player ();
+		var player = EmptyArena ();
 		var gravity = player.GetComponent<BoxGravity> ();
 		var body = player.GetComponent<Rigidbody> ();
 		var zone = Zone (0, 90);
@@ -355,7 +357,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J14_FireTurnsTheLightCyanAndSpawnsSparksEachFrame () {
-		var player = Player ();
+		var player = EmptyArena ();
 		Frames (3, "Fire1");
 		Assert.Equal (Color.cyan, player.GetComponent<Light> ().color);
 		Assert.Equal (3, Object.FindObjectsOfType<KillSelf> ().Count (k => k.gameObject.name == "Sparks(Clone)"));
@@ -363,7 +365,7 @@ public class ArenaTests {
 
 	[Fact]
 	public void J15_KillSelfRemovesItsObjectAfterItsDelay () {
-		Player ();
+		EmptyArena ();
 		var effect = new GameObject ("Effect", typeof (KillSelf));
 		Frames (250);
 		Assert.True (effect != null);

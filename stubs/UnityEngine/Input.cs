@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		static Dictionary<string, float> held = new Dictionary<string, float> (), lastFrame = held;
+		static Dictionary<string, float> held = new Dictionary<string, float> (), lastFrame = new Dictionary<string, float> ();
 
 		// The host's part: the axes and buttons held from now on.
 		public static void Set (string name, float value) => held[name] = value;

@@ -60,7 +60,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
-		static HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)> (), touching = ignored;
+		static HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)> (), touching = new HashSet<(Collider, Collider)> ();
 
 		public static void IgnoreCollision (Collider a, Collider b) => ignored.Add ((a, b));
 
@@ -68,7 +68,11 @@ namespace UnityEngine
 
 		static List<BoxCollider> Colliders () => Object.FindObjectsOfType<BoxCollider> ().Where (c => c.enabled).ToList ();
 
-		internal static void Clear () => ignored = touching = new HashSet<(Collider, Collider)> ();
+		internal static void Clear ()
+		{
+			ignored.Clear ();
+			touching.Clear ();
+		}
 
 		// Moves the bodies, then sends OnCollisionEnter for new overlaps, OnTriggerStay for each
 		// overlap with a trigger and OnTriggerExit when one ends.
