@@ -8,9 +8,8 @@ public class DeathSound : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		var deathSound = Resources.LoadAll ("deaths");
-		// The integer Range excludes 10, so it picks indices 1 to 9, which needs at least 10 clips
-		// in "deaths"; index 0 is never chosen.
-		int randVal = Random.Range (1, 10);
+		// The integer Range excludes its maximum, so it picks any clip in "deaths".
+		int randVal = Random.Range (0, deathSound.Length);
 		var source = gameObject.GetComponent<AudioSource> ();
 		source.pitch = Random.Range (0.8f, 1.2f);
 		source.PlayOneShot (deathSound[randVal] as AudioClip);

@@ -15,6 +15,8 @@ public class Obstacle : MonoBehaviour {
 	private bool active;
 	private float HP;
 	private float LightIntensity;
+	private Color startCoreColor;
+	private float startLightIntensity;
 
 	void Start () {
 		shader = gameObject.GetComponentsInChildren<Renderer> ();
@@ -49,6 +51,8 @@ public class Obstacle : MonoBehaviour {
 			resetTime = 1f;
 			break;
 		}
+		startCoreColor = coreColor;
+		startLightIntensity = LightIntensity;
 
 	}
 	
@@ -65,11 +69,10 @@ public class Obstacle : MonoBehaviour {
 		if (color == resetColor && active) {
 			active = false;
 			lerp = 0;
-			// This multiplies the running value, so repeated hits keep dimming it. At 50 HP each
-			// hit halves it.
-			coreColor = coreColor * (HP / 100);
+			// Scales the starting glow, so it follows the remaining HP.
+			coreColor = startCoreColor * (HP / 100);
 			coreColor.a = 100;
-			LightIntensity = LightIntensity * (HP / 100);
+			LightIntensity = startLightIntensity * (HP / 100);
 
 			
 		}
