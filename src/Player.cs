@@ -71,11 +71,11 @@ public class Player : MonoBehaviour
 
 			laserRot = Quaternion.LookRotation (laserHeading);  
 			
-			var laz = Resources.Load ("Laser", typeof(GameObject));
+			var laserPrefab = Resources.Load ("Laser", typeof(GameObject));
 
 			// Random spread of up to 2 degrees on each axis.
-			Quaternion hello = Quaternion.Euler(new Vector3(Random.Range(min, max), Random.Range(min, max), Random.Range(min, max)));
-			Instantiate (laz, gameObject.transform.position + Cam.transform.forward, laserRot * hello);
+			Quaternion spread = Quaternion.Euler(new Vector3(Random.Range(min, max), Random.Range(min, max), Random.Range(min, max)));
+			Instantiate (laserPrefab, gameObject.transform.position + Cam.transform.forward, laserRot * spread);
 
 
 		}

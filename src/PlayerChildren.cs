@@ -74,9 +74,9 @@ public class PlayerChildren : MonoBehaviour {
 		var trail = Instantiate (Resources.Load ("FireTrail"), gameObject.transform.position 
 		                         + new Vector3(0,.3f,0), gameObject.transform.rotation) as GameObject;
 		trail.transform.parent = gameObject.transform;
-		var wow = trail.GetComponent<ParticleSystemRenderer> ();
+		var trailRenderer = trail.GetComponent<ParticleSystemRenderer> ();
 		// Tints the trail cyan so it matches the player's colour.
-		wow.material.SetColor ("_EmissionColor", Color.cyan);
+		trailRenderer.material.SetColor ("_EmissionColor", Color.cyan);
 		Destroy (gameObject, 7f);
 	}
 }
