@@ -43,7 +43,7 @@ public class CubeChildren : MonoBehaviour {
 
 			colorLerp += 0.5f * Time.deltaTime;
 			colorLerp = Mathf.Clamp(colorLerp, 0,1);
-			var cubeShader = gameObject.GetComponent<Renderer>();
+			var cubeRenderer = gameObject.GetComponent<Renderer>();
 
 			// Emission drops from 5 to 0 over 2 seconds; the value goes above 1 so the piece
 			// starts out glowing in HDR.
@@ -53,8 +53,8 @@ public class CubeChildren : MonoBehaviour {
 			vCol.r = val;
 			vCol.a = val;
 			
-			cubeShader.material.SetColor("_EmissionColor", vCol);
-			cubeShader.material.SetColor("_Color", vCol);
+			cubeRenderer.material.SetColor("_EmissionColor", vCol);
+			cubeRenderer.material.SetColor("_Color", vCol);
 		}
 
 		// activated makes NoHealth run only once.

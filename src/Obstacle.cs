@@ -10,8 +10,8 @@ public class Obstacle : MonoBehaviour {
 	private Color resetColor =  Color.white;
 	private Color color;
 	private Color coreColor;
-	private float resetTime;
-	Renderer[] shader;
+	private float fadeRate;
+	Renderer[] renderers;
 	private bool active;
 	private float HP;
 	private float LightIntensity;
@@ -19,7 +19,7 @@ public class Obstacle : MonoBehaviour {
 	private float startLightIntensity;
 
 	void Start () {
-		shader = gameObject.GetComponentsInChildren<Renderer> ();
+		renderers = gameObject.GetComponentsInChildren<Renderer> ();
 		switch (gameObject.tag) {
 		case "Friend":
 			changeColor = Color.yellow;
@@ -29,7 +29,7 @@ public class Obstacle : MonoBehaviour {
 			HP = playerScript.Health;
 			LightIntensity = gameObject.GetComponent<Light>().intensity;
 			// A lerp rate of 5 gives a fade of 0.2 s; obstacles use 1, for a fade of 1 s.
-			resetTime = 5f;
+			fadeRate = 5f;
 			break;
 
 		case "Enemy":
@@ -39,7 +39,7 @@ public class Obstacle : MonoBehaviour {
 			var cubeScript = gameObject.GetComponent<CubeMovement>();
 			HP = cubeScript.HP;
 			LightIntensity = gameObject.GetComponent<Light>().intensity;
-			resetTime = 5f;
+			fadeRate = 5f;
 			break;
 
 		case "Obstacle":
@@ -48,7 +48,7 @@ public class Obstacle : MonoBehaviour {
 			resetColor = Color.white;
 			coreColor = Color.white;
 			HP = 100;
-			resetTime = 1f;
+			fadeRate = 1f;
 			break;
 		}
 		startCoreColor = coreColor;
@@ -106,17 +106,17 @@ public class Obstacle : MonoBehaviour {
 			HP = 100;
 			break;
 		}
-		lerp += resetTime * Time.deltaTime;
+		lerp += fadeRate * Time.deltaTime;
 
 		color = Color.Lerp (changeColor, resetColor, lerp);
 
-		for (int i = 0; i < shader.Length; i++) {
+		for (int i = 0; i < renderers.Length; i++) {
 
 			// Sets the root renderer once per child renderer; only the emission on each child
 			// differs.
 			gameObject.GetComponent<Renderer>().material.SetColor("_Color", color);
 			gameObject.GetComponent<Renderer>().material.SetColor("_EmissionColor", color);
-			shader[i].material.SetColor("_EmissionColor", coreColor * 2f);
+			renderers[i].material.SetColor("_EmissionColor", coreColor * 2f);
 		
 		}
 	}

@@ -39,7 +39,7 @@ public class PlayerChildren : MonoBehaviour {
 
 			colorLerp += 0.5f * Time.deltaTime;
 			colorLerp = Mathf.Clamp(colorLerp, 0,1);
-			var cubeShader = gameObject.GetComponent<Renderer>();
+			var cubeRenderer = gameObject.GetComponent<Renderer>();
 
 			float val = Mathf.Lerp(5f, 0f, colorLerp);
 
@@ -50,8 +50,8 @@ public class PlayerChildren : MonoBehaviour {
 			vCol.g = val;
 			vCol.a = val;
 			
-			cubeShader.material.SetColor("_EmissionColor", vCol);
-			cubeShader.material.SetColor("_Color", vCol);
+			cubeRenderer.material.SetColor("_EmissionColor", vCol);
+			cubeRenderer.material.SetColor("_Color", vCol);
 		}
 	}
 
