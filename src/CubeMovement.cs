@@ -86,7 +86,7 @@ public class CubeMovement : MonoBehaviour
 
 			// The cross product of (x,0,z) and (x,1,z) is horizontal and perpendicular to the
 			// heading, which is the axis for rolling forward.
-			Vector3 vel = Vector3.Cross (new Vector3 (enemyDir.x, 0.0f, enemyDir.z), new Vector3 (enemyDir.x, 1.0f, enemyDir.z));
+			Vector3 rollAxis = Vector3.Cross (new Vector3 (enemyDir.x, 0.0f, enemyDir.z), new Vector3 (enemyDir.x, 1.0f, enemyDir.z));
 
 			if (inGravity) {
 				// Inside a gravity zone the roll axis uses the zone's up direction in place of
@@ -94,7 +94,7 @@ public class CubeMovement : MonoBehaviour
 				cubeRigid.AddTorque (Vector3.Cross (gravity.transform.up, enemyDir) * Time.deltaTime * -moveTorque);
 
 			} else {
-				cubeRigid.AddTorque (vel * Time.deltaTime * moveTorque);
+				cubeRigid.AddTorque (rollAxis * Time.deltaTime * moveTorque);
 				// Matches the target's velocity at a fifth of the chase strength, so the chase
 				// steers toward where the target is going.
 				cubeRigid.AddForce((nearestEnemy.gameObject.GetComponent<Rigidbody>().velocity - gameObject.GetComponent<Rigidbody>().velocity) * Time.deltaTime * moveSpeed/5);

@@ -107,11 +107,11 @@ public class Player : MonoBehaviour
 			
 			ForwardVector ();
 			
-			Vector3 vel = Cam.transform.right;
+			Vector3 rollAxis = Cam.transform.right;
 			
 			var val = Input.GetAxis ("Vertical");
 			
-			cubeRigid.AddTorque (vel * val * rotForce * Time.deltaTime);
+			cubeRigid.AddTorque (rollAxis * val * rotForce * Time.deltaTime);
 			
 			cubeRigid.AddForce (forward * val * Time.deltaTime * moveForce);
 		}
@@ -123,14 +123,14 @@ public class Player : MonoBehaviour
 
 			ForwardVector();
 
-			Vector3 vel2 = Cam.transform.forward;
+			Vector3 rollAxis = Cam.transform.forward;
 
-			var val2 = Input.GetAxis("Horizontal") * -1;
+			var val = Input.GetAxis("Horizontal") * -1;
 
-			cubeRigid.AddTorque (vel2 * val2 * rotForce * Time.deltaTime);
+			cubeRigid.AddTorque (rollAxis * val * rotForce * Time.deltaTime);
 			// Forward crossed with world up gives the sideways push direction, which goes flat
 			// when looking straight up or down.
-			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(0, 1, 0)) * val2 * moveForce * Time.deltaTime);
+			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(0, 1, 0)) * val * moveForce * Time.deltaTime);
 		}
 
 	}
@@ -141,11 +141,11 @@ public class Player : MonoBehaviour
 
 			ForwardVector();
 			
-			var val3 = Input.GetAxis("Jump");
+			var val = Input.GetAxis("Jump");
 
 			// Forward crossed with world X gives the vertical push, which depends on the camera's
 			// world heading.
-			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(1, 0, 0)) * -val3 * moveForce * Time.deltaTime);
+			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(1, 0, 0)) * -val * moveForce * Time.deltaTime);
 		}
 		
 	}
