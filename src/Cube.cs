@@ -14,7 +14,7 @@ public class Cube : MonoBehaviour
 	private float colForce = 200f;
 	private Vector3 force;
 	
-	private Vector3 nearestHeading;
+	private Vector3 hitHeading;
 
 	// Use this for initialization
 	void Start ()
@@ -39,10 +39,10 @@ public class Cube : MonoBehaviour
 	{
 		if (col.gameObject.tag == enemyTag) {
 
-			nearestHeading = col.transform.position - gameObject.transform.position;
+			hitHeading = col.transform.position - gameObject.transform.position;
 			// Force has a fixed magnitude of 200, so every hit costs 20 HP whatever the impact
 			// speed.
-			force = nearestHeading.normalized * colForce;
+			force = hitHeading.normalized * colForce;
 
 			var cubeRigid = gameObject.GetComponent<Rigidbody> ();
 			// Pushes this cube away from the one it struck.

@@ -35,26 +35,26 @@ public class DoStuff : MonoBehaviour {
 	/// </summary>
 	void SpawnCubes (int number, int index, float xRange, float yRange, float zRange) {
 		for (int i = 0; i < number; i++) {
-			var Object = Instantiate (Resources.Load (cube[index])) as GameObject;
-			Object.transform.position = new Vector3 (Random.Range(-xRange, xRange), Random.Range (-yRange, yRange), Random.Range (-zRange, zRange));
+			var spawned = Instantiate (Resources.Load (cube[index])) as GameObject;
+			spawned.transform.position = new Vector3 (Random.Range(-xRange, xRange), Random.Range (-yRange, yRange), Random.Range (-zRange, zRange));
 		}
 	}
 
 	void SpawnObstacles (int number, int index, float xRange, float yRange, float zRange) {
 		for (int i = 0; i < number; i++) {
-			var Object = Instantiate (Resources.Load (obstacles[index])) as GameObject;
+			var spawned = Instantiate (Resources.Load (obstacles[index])) as GameObject;
 			
 			randPos = new Vector3(Random.Range(-xRange, xRange), Random.Range (-yRange, yRange), Random.Range (-zRange, zRange));
 			
-			Object.transform.position = randPos;
+			spawned.transform.position = randPos;
 
 			// Obstacle3 is lowered about 6 units with slight jitter, and half of them are turned
 			// 90 degrees.
 			if(obstacles[index] == "Obstacle3"){
 
-				Object.transform.Translate(new Vector3(0, -6 + Random.Range(-0.1f, 0.1f), 0));
+				spawned.transform.Translate(new Vector3(0, -6 + Random.Range(-0.1f, 0.1f), 0));
 				if(Random.value > 0.5f){
-					Object.transform.Rotate(new Vector3(0, 90, 0));
+					spawned.transform.Rotate(new Vector3(0, 90, 0));
 				}
 			}
 		}
