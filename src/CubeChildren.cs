@@ -74,7 +74,7 @@ public class CubeChildren : MonoBehaviour {
 		CubeRigid.mass = 1f;
 		CubeRigid.drag = Drag;
 		CubeRigid.angularDrag = 0;
-		Col.size = new Vector3 (1, 1, 1);
+		Col.size = Vector3.one;
 		// Launched along the parent's last enemyDir, the direction pointing away from the nearest
 		// Friend.
 		CubeRigid.AddForce (enemyParentScript.enemyDir.normalized *deathForce);

@@ -25,7 +25,7 @@ public class Laser : MonoBehaviour
 		// Lives for at most 2 seconds if it hits nothing.
 		Destroy (gameObject, 2);
 		gravity = false;
-		gDir = new Vector3 (0, 0, 0);
+		gDir = Vector3.zero;
 		
 		player = GameObject.FindGameObjectWithTag ("Friend");
 		// Keeps the laser from hitting the player who fired it.

@@ -130,7 +130,7 @@ public class Player : MonoBehaviour
 			cubeRigid.AddTorque (rollAxis * val * rotForce * Time.deltaTime);
 			// Forward crossed with world up gives the sideways push direction, which goes flat
 			// when looking straight up or down.
-			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(0, 1, 0)) * val * moveForce * Time.deltaTime);
+			cubeRigid.AddForce(Vector3.Cross(forward, Vector3.up) * val * moveForce * Time.deltaTime);
 		}
 
 	}
@@ -145,7 +145,7 @@ public class Player : MonoBehaviour
 
 			// Forward crossed with world X gives the vertical push, which depends on the camera's
 			// world heading.
-			cubeRigid.AddForce(Vector3.Cross(forward, new Vector3(1, 0, 0)) * -val * moveForce * Time.deltaTime);
+			cubeRigid.AddForce(Vector3.Cross(forward, Vector3.right) * -val * moveForce * Time.deltaTime);
 		}
 		
 	}

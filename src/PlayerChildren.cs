@@ -65,7 +65,7 @@ public class PlayerChildren : MonoBehaviour {
 		CubeRigid.mass = 1f;
 		CubeRigid.drag = Drag;
 		CubeRigid.angularDrag = 0;
-		Col.size = new Vector3 (1, 1, 1);
+		Col.size = Vector3.one;
 		// Flies away from the last enemy that touched the player; if none did, enemyDir is zero
 		// and no push is applied.
 		CubeRigid.AddForce (parentScript.enemyDir.normalized * deathForce);

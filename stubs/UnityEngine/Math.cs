@@ -16,6 +16,9 @@ namespace UnityEngine
 		}
 
 		public static Vector3 zero => new Vector3 (0, 0, 0);
+		public static Vector3 one => new Vector3 (1, 1, 1);
+		public static Vector3 up => new Vector3 (0, 1, 0);
+		public static Vector3 right => new Vector3 (1, 0, 0);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt (sqrMagnitude);
 		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
@@ -57,7 +60,7 @@ namespace UnityEngine
 		}
 
 		public static Quaternion Euler (float x, float y, float z) =>
-			AngleAxis (y, new Vector3 (0, 1, 0)) * AngleAxis (x, new Vector3 (1, 0, 0)) * AngleAxis (z, new Vector3 (0, 0, 1));
+			AngleAxis (y, Vector3.up) * AngleAxis (x, Vector3.right) * AngleAxis (z, new Vector3 (0, 0, 1));
 
 		public static Quaternion Euler (Vector3 euler) => Euler (euler.x, euler.y, euler.z);
 

@@ -134,7 +134,7 @@ namespace UnityEngine
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = new Vector3 (1, 1, 1);
+		public Vector3 localScale = Vector3.one;
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform> ();
 
@@ -163,8 +163,8 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 forward => rotation * new Vector3 (0, 0, 1);
-		public Vector3 up => rotation * new Vector3 (0, 1, 0);
-		public Vector3 right => rotation * new Vector3 (1, 0, 0);
+		public Vector3 up => rotation * Vector3.up;
+		public Vector3 right => rotation * Vector3.right;
 
 		public void LookAt (Vector3 worldPosition) => rotation = Quaternion.LookRotation (worldPosition - position);
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 size = new Vector3 (1, 1, 1);
+		public Vector3 size = Vector3.one;
 
 		internal Vector3 extents => Vector3.Scale (size, transform.localScale) * 0.5f;
 	}
