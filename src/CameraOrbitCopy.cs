@@ -76,7 +76,6 @@ public class CameraOrbitCopy : MonoBehaviour
 		if (gravityScript.gravity != null) {
 			float x = gameObject.transform.eulerAngles.x;
 			float y = gameObject.transform.eulerAngles.y;
-			float z = gameObject.transform.eulerAngles.z;
 			float x1 = gravityScript.gravity.transform.eulerAngles.x;
 			float y1 = gravityScript.gravity.transform.eulerAngles.y;
 			float z1 = gravityScript.gravity.transform.eulerAngles.z;

@@ -15,7 +15,7 @@ public class ChangeTheColor : MonoBehaviour {
 	
 		if (Input.GetButton ("Fire1")) {
 			gameObject.GetComponent<Light>().color = Color.cyan;
-			Instantiate (Resources.Load ("Sparks") as GameObject, gameObject.transform.position, gameObject.transform.rotation);
+			Instantiate (Resources.Load ("Sparks"), gameObject.transform.position, gameObject.transform.rotation);
 		}
 	}
 }

@@ -67,7 +67,7 @@ public class CubeMovement : MonoBehaviour
 		if (HP <= 0) {
 			// The death effect spawns once; LateUpdate then destroys the object.
 			if(!dead){
-			Instantiate(Resources.Load("PlayDeath") as GameObject, gameObject.transform.position, gameObject.transform.rotation);
+			Instantiate(Resources.Load("PlayDeath"), gameObject.transform.position, gameObject.transform.rotation);
 				dead = true;
 			}
 		} 
