@@ -27,7 +27,7 @@ public class CubeMovement : MonoBehaviour
 	private Transform gravity;
 
 	/// <summary>
-	/// Compares squared distances, so nothing under 100000 (about 316 units) counts as nearer. If
+	/// Compares squared distances, so only targets under 100000 (about 316 units away) count. If
 	/// nobody is in range, the previous target stays.
 	/// </summary>
 	private void findEnemy (string enemyTag)
