@@ -14,7 +14,7 @@ public class ArenaTests {
 	// returns the player.
 	static GameObject EmptyArena () {
 		Arena.Load ();
-		Engine.Step ();
+		Frames (1);
 		foreach (var o in GameObject.FindGameObjectsWithTag ("Enemy").Concat (GameObject.FindGameObjectsWithTag ("Obstacle")))
 			Object.Destroy (o);
 		Frames (5);
@@ -54,7 +54,7 @@ public class ArenaTests {
 	[Fact]
 	public void J1_LevelSpawnsAtRandomAndCancelReloadsIt () {
 		Arena.Load ();
-		Engine.Step ();
+		Frames (1);
 		var enemies = GameObject.FindGameObjectsWithTag ("Enemy");
 		var obstacles = GameObject.FindGameObjectsWithTag ("Obstacle");
 		Assert.Equal (30, enemies.Count (o => o.name == "Red Cube(Clone)"));
