@@ -52,7 +52,7 @@ public class ArenaTests {
 	static void Near (Vector3 expected, Vector3 actual) => Assert.True ((expected - actual).magnitude < 0.01f, expected + " != " + actual);
 
 	[Fact]
-	public void J1_LevelSpawnsAtRandomAndCancelReloadsIt () {
+	public void LevelSpawnsAtRandomAndCancelReloadsIt () {
 		Arena.Load ();
 		Frames (1);
 		var enemies = GameObject.FindGameObjectsWithTag ("Enemy");
@@ -76,7 +76,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J2_InputPushesAndRollsThePlayerRelativeToTheCamera () {
+	public void InputPushesAndRollsThePlayerRelativeToTheCamera () {
 		var player = EmptyArena ();
 		Frames (50, "Vertical");
 		Assert.True (player.transform.position.z > 0.5f);
@@ -104,7 +104,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J3_FireAimsALaserAtTheCrosshairWithTheShotSound () {
+	public void FireAimsALaserAtTheCrosshairWithTheShotSound () {
 		var player = EmptyArena ();
 		Spawn ("Obstacle1", 0, 2, 10);
 		Frames (1, "Fire1");
@@ -128,7 +128,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J4_LaserHitsAnEnemyAheadAndLeavesSparksThatOutsideZonesKeepTheirCourse () {
+	public void LaserHitsAnEnemyAheadAndLeavesSparksThatOutsideZonesKeepTheirCourse () {
 		EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 20);
 		Frames (1, "Fire1");
@@ -166,7 +166,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J5_SparksOfALaserInAZoneArePulledAlongTheZonesDown () {
+	public void SparksOfALaserInAZoneArePulledAlongTheZonesDown () {
 		EmptyArena ();
 		var zone = Zone (20, 90);
 		Spawn ("Red Cube", 0, 0, 20);
@@ -180,7 +180,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J6_EnemiesChaseThePlayerOrRollAboutAZonesUp () {
+	public void EnemiesChaseThePlayerOrRollAboutAZonesUp () {
 		EmptyArena ().GetComponent<Rigidbody> ().velocity = new Vector3 (10, 0, 0);
 		var chaser = Spawn ("Red Cube", 0, 0, 30).GetComponent<Rigidbody> ();
 		Zone (-30, 90);
@@ -202,7 +202,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J7_ContactCostsPlayerAndEnemyTwentyAndPushesThemApart () {
+	public void ContactCostsPlayerAndEnemyTwentyAndPushesThemApart () {
 		var player = EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 1.7f);
 		Frames (2);
@@ -222,7 +222,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J8_DeadEnemySoundsOnceAndBreaksIntoFadingRedPieces () {
+	public void DeadEnemySoundsOnceAndBreaksIntoFadingRedPieces () {
 		EmptyArena ();
 		var enemy = Spawn ("Red Cube", 0, 0, 30);
 		var pieces = enemy.GetComponentsInChildren<CubeChildren> ();
@@ -248,7 +248,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J9_DeadPlayerShrinksAndBreaksIntoCyanPiecesAwayFromTheLastEnemy () {
+	public void DeadPlayerShrinksAndBreaksIntoCyanPiecesAwayFromTheLastEnemy () {
 		var player = EmptyArena ();
 		var pieces = player.GetComponentsInChildren<PlayerChildren> ();
 		Spawn ("Red Cube", 0, 0, 1.7f);
@@ -270,7 +270,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J10_ObstacleHitByALaserFlashesCyanBackToWhiteInASecond () {
+	public void ObstacleHitByALaserFlashesCyanBackToWhiteInASecond () {
 		EmptyArena ();
 		var obstacle = Spawn ("Obstacle2", 0, 0, 20);
 		Frames (1, "Fire1");
@@ -301,7 +301,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J11_HudShowsHealthAsTheBarsWidthAndCountsEnemies () {
+	public void HudShowsHealthAsTheBarsWidthAndCountsEnemies () {
 		var player = EmptyArena ();
 		Spawn ("Red Cube", 0, 0, 30);
 		Spawn ("Red Cube", 0, 0, -30);
@@ -312,7 +312,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J12_MouseOrbitsTheCameraAndAZoneTiltsItsLook () {
+	public void MouseOrbitsTheCameraAndAZoneTiltsItsLook () {
 		Cursor.visible = true;
 		EmptyArena ();
 		Assert.False (Cursor.visible);
@@ -339,7 +339,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J13_ZonePullsItsBodyAlongItsDownUntilItLeaves () {
+	public void ZonePullsItsBodyAlongItsDownUntilItLeaves () {
 		var player = EmptyArena ();
 		var gravity = player.GetComponent<BoxGravity> ();
 		var body = player.GetComponent<Rigidbody> ();
@@ -356,7 +356,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J14_FireTurnsTheLightCyanAndSpawnsSparksEachFrame () {
+	public void FireTurnsTheLightCyanAndSpawnsSparksEachFrame () {
 		var player = EmptyArena ();
 		Frames (3, "Fire1");
 		Assert.Equal (Color.cyan, player.GetComponent<Light> ().color);
@@ -364,7 +364,7 @@ public class ArenaTests {
 	}
 
 	[Fact]
-	public void J15_KillSelfRemovesItsObjectAfterItsDelay () {
+	public void KillSelfRemovesItsObjectAfterItsDelay () {
 		EmptyArena ();
 		var effect = new GameObject ("Effect", typeof (KillSelf));
 		Frames (250);
